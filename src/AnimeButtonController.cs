@@ -6,9 +6,7 @@ public class AnimeButtonController : MonoBehaviour
     {
         if (CharacterDataBase.instance.Animes.Count > 0)
         {
-            // The last two entries of Animes never get a button; removing the "- 2" would list
-            // them too.
-            for (int i = 0; i < CharacterDataBase.instance.Animes.Count - 2; i++)
+            for (int i = 0; i < CharacterDataBase.instance.Animes.Count; i++)
             {
                 GameObject g = Instantiate(PrefabButton, transform);
                 // animeId is an index into Animes, so the order of that list fixes which series
