@@ -59,7 +59,7 @@ static class Program
                 try { s = controls[words[0]].Find(arg); } catch (Exception) { }
                 if (s == null || !s.gameObject.activeInHierarchy) Console.WriteLine($"no {line} on screen");
                 else if (!s.interactable) Console.WriteLine($"{line}: locked");
-                else controls[words[0]].Act(s, arg);
+                else EngineLoop.Call(() => { controls[words[0]].Act(s, arg); return true; });
                 break;
         }
         Run(seconds);
@@ -163,16 +163,16 @@ static class Program
     static void Set(object target, string field, object value) =>
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
 
-    static (Image picture, InputField name, Text hints, Image message) GuessScreen(Action enter, Action keyboard, Action help)
+    static (Image picture, InputField name, Text hints, Image message, Button enter) GuessScreen(Action enter, Action keyboard, Action help)
     {
         Image picture = Add<Image>("Picture");
         Text hints = Label("Hints", "");
         InputField name = Add<InputField>("Name");
         Bind("Name", name, a => name.text = a ?? "");
         Btn("Keyboard", _ => keyboard());
-        Btn("Enter", _ => enter());
+        Button enterButton = Btn("Enter", _ => enter());
         Btn("Help", _ => help());
-        return (picture, name, hints, Add<Image>("Message"));
+        return (picture, name, hints, Add<Image>("Message"), enterButton);
     }
 
     static void Build(string scene)
@@ -226,8 +226,7 @@ static class Program
             case "Character":
                 WithBack(Menu());
                 CharacterEnter enter = Add<CharacterEnter>("CharacterEnter");
-                (enter.characterImage, enter.NameField, enter.HintsText, enter.Message) = GuessScreen(() => enter.enterName(), () => enter.OpenKeyBoard(), () => enter.Help());
-                enter.ButtonEnter = (Button)controls["Enter"].Find(null);
+                (enter.characterImage, enter.NameField, enter.HintsText, enter.Message, enter.ButtonEnter) = GuessScreen(() => enter.enterName(), () => enter.OpenKeyBoard(), () => enter.Help());
                 (enter.FailImage, enter.succesImage, enter.HintImage) = (new Sprite("Fail"), new Sprite("Success"), new Sprite("NotEnoughHints"));
                 enter.L_CC = Btn("Left", _ => enter.changeCharacter(false)).gameObject;
                 enter.R_CC = Btn("Right", _ => enter.changeCharacter(true)).gameObject;
@@ -237,7 +236,7 @@ static class Program
             case "Random":
                 WithBack(Menu());
                 RandomCharacters random = Add<RandomCharacters>("RandomCharacters");
-                (random.CharacterImage, random.NameField, random.HintsText, random.Message) = GuessScreen(() => random.Enter(), () => random.OpenKeyBoard(), () => random.Help());
+                (random.CharacterImage, random.NameField, random.HintsText, random.Message, _) = GuessScreen(() => random.Enter(), () => random.OpenKeyBoard(), () => random.Help());
                 (random.FailImage, random.succesImage, random.HintImage) = (new Sprite("Fail"), new Sprite("Success"), new Sprite("NotEnoughHints"));
                 break;
             case "Quiz":

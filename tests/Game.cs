@@ -25,7 +25,10 @@ public sealed class Game
     public static readonly string[] Names = { "ann", "bob", "cid", "dee", "eve", "fay" };
     public static readonly string[] ToAnn = { "Play", "Series", "Anime 1", "Character 1" };
 
-    readonly string dir = Directory.CreateTempSubdirectory("game").FullName;
+    static readonly string root = Directory.CreateTempSubdirectory("game-tests").FullName;
+    static Game() => AppDomain.CurrentDomain.ProcessExit += (_, _) => Directory.Delete(root, true);
+
+    readonly string dir = Directory.CreateDirectory(Path.Combine(root, Guid.NewGuid().ToString("N"))).FullName;
     public string Ads;
 
     /// <param name="hints">a saved hint count to start from, or none</param>
