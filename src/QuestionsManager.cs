@@ -74,6 +74,7 @@ public class QuestionsManager : MonoBehaviour
                 CharacterDataBase.Hints++;
                 CharacterDataBase.Hints = Mathf.Clamp(CharacterDataBase.Hints, 0, 9999);
                 PlayerPrefs.SetInt("Hints", CharacterDataBase.Hints);
+                HintsText.text = CharacterDataBase.Hints.ToString();
                 // Draws a threshold between MinMaxPub.x and MinMaxPub.y each time. With a
                 // threshold of 5, the ad shows on the fifth win since the last ad. The counter
                 // resets only when an ad is actually shown.
@@ -260,8 +261,13 @@ public class QuestionsManager : MonoBehaviour
     /// </summary>
     public void Help()
     {
+        if (!CanClick)
+        {
+            return;
+        }
         if (CharacterDataBase.Hints >= 4)
         {
+            CanClick = false;
             StartCoroutine(NextQuestion(false));
             CharacterDataBase.Hints -= 4;
             PlayerPrefs.SetInt("Hints", CharacterDataBase.Hints);

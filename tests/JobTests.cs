@@ -124,11 +124,13 @@ public class JobTests
     [Fact]
     public void TheQuizScoresSkipsAndEndsWithABonus()
     {
-        string o = new Game().Play("Play", "Quiz", "Answer 1", "wait 1", "Help", "wait 1", "Answer 1");
+        string o = new Game().Play("Play", "Quiz", "Answer 1", "wait 1", "Help", "Answer 1", "wait 1", "Answer 1");
         Assert.Matches("Series: \"(Alpha|Beta|Gamma)\"", Screens(o)[2]);
         Assert.Equal(4, Regex.Matches(Screens(o)[2], "Answer\\(Clone\\)").Count);
-        Assert.True(Shows(Screens(o)[3], "Text: \"GREAT ANSWER\""));
+        Assert.True(Shows(Screens(o)[3], "Text: \"GREAT ANSWER\"") && Shows(Screens(o)[3], "Hints: \"21\""));
         Assert.True(Shows(Screens(o)[5], "Hints: \"17\"")); // 20, one for the right answer, four for the skip
+        Assert.DoesNotContain("ANSWER", Screens(o)[6]); // a tap before the next question counts for nothing
+        Assert.Equal("Quiz", Scenes(o)[7]);
         Assert.Equal("Modes", Scenes(o).Last());
         Assert.True(Shows(Last(o), "Hints: \"19\""));
     }
