@@ -17,7 +17,7 @@ public class Translator : MonoBehaviour
     /// Initialised from CharacterDataBase.Language when the component is created. The source is
     /// always English, and only UpdateTranslationLanguage refreshes it.
     /// </summary>
-    private string _translationMdel = "en-" + CharacterDataBase.Language;
+    private string _translationModel = "en-" + CharacterDataBase.Language;
     // Use this for initialization
     void Start () {
         ErrorFall.SetActive(false);
@@ -39,7 +39,7 @@ public class Translator : MonoBehaviour
     public void Translate(string text)
     {
         QuestionsManager.IsWaiting = true;
-        _languageTranslator.GetTranslation(OnTranslate, OnFall, text, _translationMdel);
+        _languageTranslator.GetTranslation(OnTranslate, OnFall, text, _translationModel);
     }
 
     private void OnTranslate(Translations response, Dictionary<string, object> customData)
@@ -100,7 +100,7 @@ public class Translator : MonoBehaviour
     public void UpdateTranslationLanguage()
     {
       
-            _translationMdel = "en-" + CharacterDataBase.Language;
+            _translationModel = "en-" + CharacterDataBase.Language;
     }
 
     /// <summary>
