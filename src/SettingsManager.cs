@@ -25,7 +25,7 @@ public class SettingsManager : MonoBehaviour {
         }
         // 37 found out of 120 gives 0.308, shown as "30%" because the value is floored. With no
         // characters, 0f/0f yields NaN.
-        animeProg.fillAmount = ((float)nbrOfFind / (float)nbrCharacter);
+        animeProg.fillAmount = (float)nbrOfFind / nbrCharacter;
         animProgText.text = Mathf.FloorToInt(animeProg.fillAmount * 100f).ToString() + "%";
         ResetScreen.SetActive(false);
     }
