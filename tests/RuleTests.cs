@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 using static Game;
 
-/// <summary>The rules and error paths that the jobs rest on.</summary>
+/// <summary>The rules and error paths that play rests on.</summary>
 public class RuleTests
 {
     [Fact]

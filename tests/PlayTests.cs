@@ -3,8 +3,8 @@ using System.Text.RegularExpressions;
 using Xunit;
 using static Game;
 
-/// <summary>One test for each job of shared/jobs.md, played through the host.</summary>
-public class JobTests
+/// <summary>One test for each thing a player does, played through the host.</summary>
+public class PlayTests
 {
     [Fact]
     public void StartKeepsOneDataBaseAndPlaysOneTrackAfterAnother()
